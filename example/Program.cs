@@ -176,8 +176,9 @@ public static class ScreenView
 
     public static void Show()
     {
+        // The board once Matrix has built its grid, in its Awake.
         Matrix matrix = Object.FindObjectOfType<Matrix>();
-        if (matrix != null)
+        if (matrix != null && matrix.myCells[0, 0] != null)
         {
             char[,] view = new char[Matrix.numberOfCell, Matrix.numberOfCell];
             foreach (Cell cell in matrix.cellArray)
