@@ -37,8 +37,8 @@ public class GameManager : MonoBehaviour
         {
             for (currentCharacter = 0; currentCharacter < playersMove.GetLength(1); currentCharacter++)
             {
-                // The next input turn starts a frame after the last ended, once InputHandler has
-                // finished its own Update.
+                // Started here, not in the listener: InputHandler clears canCheck after it
+                // broadcasts, so a turn started during the broadcast would close at once.
                 movesEntered = false;
                 inputHandler.SetCanCheck();
                 while (!movesEntered)
