@@ -48,13 +48,6 @@ public static class Scenes
         return gameObject;
     }
 
-    static AudioSource Sound(GameObject gameObject, string clip, float length)
-    {
-        AudioSource source = gameObject.AddComponent<AudioSource>();
-        source.clip = new AudioClip { name = clip, length = length };
-        return source;
-    }
-
     static void Splash()
     {
         Splashscreen splash = Add<Splashscreen>("splash");
@@ -111,7 +104,8 @@ public static class Scenes
             input.moveMarkes[i] = Hidden("marker " + (i + 1));
         }
         input.timeBar = Add<Image>("time bar");
-        input.myAudiosource = Sound(input.gameObject, "warning", 2);
+        input.myAudiosource = input.gameObject.AddComponent<AudioSource>();
+        input.myAudiosource.clip = new AudioClip { name = "warning", length = 2 };
     }
 
     static void Game()

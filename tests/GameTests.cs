@@ -44,9 +44,14 @@ public class GameTests
         }
     }
 
+    string[] Lines()
+    {
+        return output.ToString().Split(Environment.NewLine);
+    }
+
     int Printed(string line)
     {
-        return output.ToString().Split(Environment.NewLine).Count(printed => printed == line);
+        return Lines().Count(printed => printed == line);
     }
 
     static Matrix Board(int row, int column)
@@ -294,13 +299,13 @@ public class GameTests
     public void EditorLaysOutNamedCellsOnTheBoardOrDrawsNoButton()
     {
         Program.Main(new[] { "editor", "3" });
-        Assert.Equal(9, output.ToString().Split(Environment.NewLine).Count(line => line.StartsWith("cell ")));
+        Assert.Equal(9, Lines().Count(line => line.StartsWith("cell ")));
         Assert.Equal(1, Printed("cell 0 at (-1, -1)"));
         Assert.Equal(1, Printed("cell 5 at (1, 0)"));
         Assert.Equal(1, Printed("cell 7 at (0, 1)"));
 
         Program.Main(new[] { "editor", "0" });
         Assert.Equal(1, Printed("no button"));
-        Assert.Equal(9, output.ToString().Split(Environment.NewLine).Count(line => line.StartsWith("cell ")));
+        Assert.Equal(9, Lines().Count(line => line.StartsWith("cell ")));
     }
 }
