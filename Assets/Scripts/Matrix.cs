@@ -87,10 +87,8 @@ public class Matrix : MonoBehaviour
 
         try
         {
-            // horizontalMove is added to the row and verticalMove to the column, despite the
-            // names.
-            tempRow = currentRow + MoveManager.myMoves[type].horizontalMove;
-            tempColumn = currentColumn + MoveManager.myMoves[type].verticalMove;
+            tempRow = currentRow + MoveManager.myMoves[type].rowMove;
+            tempColumn = currentColumn + MoveManager.myMoves[type].columnMove;
 
             tempCell = myCells[tempRow, tempColumn];
 

@@ -19,13 +19,13 @@ public static class MoveManager
 
 public class MoveType
 {
-    public int horizontalMove;
-    public int verticalMove;
+    public int rowMove;
+    public int columnMove;
 
-    public MoveType(int horizontalMove, int verticalMove)
+    public MoveType(int rowMove, int columnMove)
     {
-        this.horizontalMove = horizontalMove;
-        this.verticalMove = verticalMove;
+        this.rowMove = rowMove;
+        this.columnMove = columnMove;
     }
 
 }

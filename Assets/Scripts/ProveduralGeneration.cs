@@ -108,25 +108,25 @@ public class ProveduralGeneration
         // both still differ, so the path stays inside the grid and always ends.
         while (!finalPositionReached(lastCell))
         {
-            int horizontalDirection=calculateDirection(lastCell.myRow, endingPosition.x);
-            int verticalDirection= calculateDirection(lastCell.myColumn, endingPosition.y);
+            int rowDirection=calculateDirection(lastCell.myRow, endingPosition.x);
+            int columnDirection= calculateDirection(lastCell.myColumn, endingPosition.y);
 
             int randomChoose = Random.Range(0, 2);
 
-            if (horizontalDirection==0)
+            if (rowDirection==0)
             {
-                safeCells.Add(cells[lastCell.myRow, lastCell.myColumn + verticalDirection]);
-            }else if (verticalDirection == 0)
+                safeCells.Add(cells[lastCell.myRow, lastCell.myColumn + columnDirection]);
+            }else if (columnDirection == 0)
             {
-                safeCells.Add(cells[lastCell.myRow + horizontalDirection, lastCell.myColumn ]);
+                safeCells.Add(cells[lastCell.myRow + rowDirection, lastCell.myColumn ]);
             }
             else if(randomChoose==0)
             {
-                safeCells.Add(cells[lastCell.myRow + horizontalDirection, lastCell.myColumn]);
+                safeCells.Add(cells[lastCell.myRow + rowDirection, lastCell.myColumn]);
             }
             else
             {
-                safeCells.Add(cells[lastCell.myRow, lastCell.myColumn + verticalDirection]);
+                safeCells.Add(cells[lastCell.myRow, lastCell.myColumn + columnDirection]);
             }
 
             lastCell = safeCells[safeCells.Count - 1];
