@@ -40,19 +40,19 @@ public class CreateEmptyGrid : EditorWindow {
 		xStartPosition = matrixSpriteRender.transform.position.x - matrixSpriteRender.bounds.extents.x;
 		yStartPosition = matrixSpriteRender.transform.position.y - matrixSpriteRender.bounds.extents.y;
 
-		for (int x1 = 0; x1 < numberOfCell; x1 += 1) {
-			for (int y = 0; y < numberOfCell; y += 1) {
+		for (int row = 0; row < numberOfCell; row += 1) {
+			for (int column = 0; column < numberOfCell; column += 1) {
 
 				tempGameObject = PrefabUtility.InstantiatePrefab (prefabToInstantiate) as GameObject;
 				// The name is row*numberOfCell+column. With 3 cells per side, row 1, column 2 is
 				// named "5".
-				tempGameObject.name = (x1 * numberOfCell + y).ToString();
-				// Each copy is centred in its slot by offsetting half its own size. Column y moves
-				// along x, and row x1 moves up along y. For example, a board centred at 0 and 4
+				tempGameObject.name = (row * numberOfCell + column).ToString();
+				// Each copy is centred in its slot by offsetting half its own size. The column moves
+				// along x, and the row moves up along y. For example, a board centred at 0 and 4
 				// units wide starts at -2, so 1-unit cells sit at -1.5, -0.5 and so on.
 				tempGameObject.transform.position = new Vector3 (
-					xStartPosition + (tempGameObject.GetComponent<SpriteRenderer>().bounds.size.x)/2 + y*tempGameObject.GetComponent<SpriteRenderer>().bounds.size.x, 
-					yStartPosition + (tempGameObject.GetComponent<SpriteRenderer>().bounds.size.y)/2 + x1*tempGameObject.GetComponent<SpriteRenderer>().bounds.size.y
+					xStartPosition + (tempGameObject.GetComponent<SpriteRenderer>().bounds.size.x)/2 + column*tempGameObject.GetComponent<SpriteRenderer>().bounds.size.x, 
+					yStartPosition + (tempGameObject.GetComponent<SpriteRenderer>().bounds.size.y)/2 + row*tempGameObject.GetComponent<SpriteRenderer>().bounds.size.y
 				);
 				// Assigning parent keeps the world position already set.
 				tempGameObject.transform.parent = matrixSpriteRender.GetComponent<Transform> ();
