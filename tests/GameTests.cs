@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, on the scenes that the example builds, run through the stand-in loop.
+/// The game's tests, on the scenes that the example builds, run through the stand-in loop.
 /// </summary>
 public class GameTests
 {
